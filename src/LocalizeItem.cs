@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class LocalizeItem : MonoBehaviour
 {
     [SerializeField]
-    private SOLLATRALocalize.LocalizeKey Key;
+    private DSSLocalize.LocalizeKey Key;
 
     /// <summary>
     /// Refreshing on enable covers labels that were hidden during a language switch; needs a Text

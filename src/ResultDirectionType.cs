@@ -1,0 +1,9 @@
+/// <summary>
+/// The result directions, indexes of ResultDirection's array.
+/// </summary>
+public enum ResultDirectionType
+{
+    Gareki,
+    Achieve,
+    BestScore
+}
