@@ -1,4 +1,4 @@
-// Stands in for the Unity Ads SDK (UnityEngine.Advertisements): a rewarded video is always ready and is watched to the end.
+// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements): a rewarded video is always ready and is watched to the end.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -19,18 +19,18 @@ namespace UnityEngine.Advertisements
     {
         public static void Initialize(string appId, bool testMode = false)
         {
-            Debug.Log("Advertisement.Initialize " + appId);
+            Console.WriteLine("Advertisement.Initialize(" + appId + ")");
         }
 
         public static bool IsReady(string zoneId)
         {
-            Debug.Log("Advertisement.IsReady " + zoneId);
+            Console.WriteLine("Advertisement.IsReady(" + zoneId + ")");
             return true;
         }
 
         public static void Show(string zoneId, ShowOptions options)
         {
-            Debug.Log("Advertisement.Show " + zoneId);
+            Console.WriteLine("Advertisement.Show(" + zoneId + ") Finished");
             options.resultCallback(ShowResult.Finished);
         }
     }

@@ -1,25 +1,25 @@
-// Stands in for the Everyplay SDK (game video recording and sharing): prints each call.
-using UnityEngine;
+// Stand-in for the Everyplay video recording and sharing SDK: prints each call, no network.
+using System;
 
 public static class Everyplay
 {
     public static void StartRecording()
     {
-        Debug.Log("Everyplay.StartRecording");
+        Console.WriteLine("Everyplay.StartRecording");
     }
 
     public static void StopRecording()
     {
-        Debug.Log("Everyplay.StopRecording");
+        Console.WriteLine("Everyplay.StopRecording");
     }
 
     public static void SetMetadata(string key, object val)
     {
-        Debug.Log("Everyplay.SetMetadata " + key + " " + val);
+        Console.WriteLine("Everyplay.SetMetadata(" + key + ", " + val + ")");
     }
 
     public static void ShowSharingModal()
     {
-        Debug.Log("Everyplay.ShowSharingModal");
+        Console.WriteLine("Everyplay.ShowSharingModal");
     }
 }
