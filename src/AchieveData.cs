@@ -96,7 +96,7 @@ public class AchieveData
         foreach (AchieveType type in achieveDataDic.Keys)
         {
             int achieveData = SaveMgr.Instance.LoadAchieveData(type.ToString());
-            achieveDataCnt.Add(type, achieveData);
+            achieveDataCnt.Add(type, 0);
 
             CheckUnLockAchieve(type, achieveData);
         }

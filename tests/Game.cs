@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -15,10 +16,11 @@ public sealed class Game : IDisposable
 {
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public readonly GameServer.Server Server;
+    public readonly int Port = FreePort();
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
 
-    public Game(string version = "1", string webSetting = "1", bool serverUp = true, Action beforeLoad = null)
+    public Game(string version = "1", string webSetting = "1", bool serverUp = true, Action<Game> beforeLoad = null, bool answered = true)
     {
         string www = Path.Combine(Dir, "www", "RnD", "DSS");
         Directory.CreateDirectory(www);
@@ -26,19 +28,28 @@ public sealed class Game : IDisposable
         File.WriteAllText(Path.Combine(www, "AndroidVersion"), version);
         File.WriteAllText(Path.Combine(www, "WebSetting"), webSetting);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Dir, "save"));
-        int port = FreePort();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Port);
         if (serverUp)
         {
             Server = new GameServer.Server(Path.Combine(Dir, "www"));
-            Server.Start(port);
+            Server.Start(Port);
         }
         Console.SetOut(output);
-        GoogleIAB.ResetForTest();
-        beforeLoad?.Invoke();
-        Scene.Load();
-        Wait(0.5f);
+        Reload(answered, beforeLoad);
     }
+
+    // The next session: the scene loaded again over the same save folder; waits for the version check.
+    public void Reload(bool answered = true, Action<Game> beforeLoad = null)
+    {
+        int checks = Checks();
+        GoogleIAB.ResetForTest();
+        beforeLoad?.Invoke(this);
+        Scene.Load();
+        if (answered) Until(() => Checks() > checks);
+        Wait(0.1f);
+    }
+
+    int Checks() { return Regex.Matches(Log, "new Version is|failed version check").Count; }
 
     public static int FreePort()
     {
@@ -56,6 +67,15 @@ public sealed class Game : IDisposable
 
     public void Wait(float seconds) { Commands.Wait(seconds); }
 
+    // Runs frames until done, at most max seconds.
+    public bool Until(Func<bool> done, float max = 3)
+    {
+        for (int i = 0; i < max * 60 && !done(); i++) Host.Frame();
+        return done();
+    }
+
+    public void Clean() { Assert.DoesNotContain("Error: ", Log); }
+
     public string Screen { get { return Commands.Show(); } }
 
     public string Log { get { return output.ToString(); } }
@@ -72,12 +92,20 @@ public sealed class Game : IDisposable
 
     public static T Panel<T>() where T : GUIPanelBase { return Mgr<GUIManagerEx>().GetPanel<T>(); }
 
+    public static T[] All<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }
+
     public static SaveMgr Save { get { return Mgr<SaveMgr>(); } }
 
-    // An object of the scene by its path of names, e.g. "PauseParent/RetryButton", active or not.
-    public static GameObject Find(string path)
+    public static int Points { get { return Save.LoadLovePoint(); } }
+
+    public static float Distance { get { return Mgr<ScoreMgr>().PathedDistance; } }
+
+    public static GameState State { get { return Mgr<GameMgr>().state; } }
+
+    // An object of the scene (or under root) by its path of names, e.g. "PauseParent/RetryButton", active or not.
+    public static GameObject Find(string path, GameObject root = null)
     {
-        Transform t = Mgr<GameMgr>().transform.parent.parent;
+        Transform t = root != null ? root.transform : Mgr<GameMgr>().transform.parent.parent;
         foreach (string name in path.Split('/'))
         {
             t = t.gameObject.GetComponentsInChildren<Transform>(true).First(c => c.name == name && c != t);
@@ -91,11 +119,34 @@ public sealed class Game : IDisposable
         Wait(0.6f);
     }
 
-    public void EndRun()
+    public void EndRun(float wait = 0.1f)
     {
         Run("call GamePanel.OnPressPauseButton", "call PauseSubPanel.OnPressGiveUP");
-        Wait(0.1f);
+        Wait(wait);
     }
+
+    // A short run that ends on the results, their buttons unlocked.
+    public void ToResults(float drive = 0.2f)
+    {
+        StartRun();
+        Wait(drive);
+        EndRun(1.1f);
+    }
+
+    // The prize box's animation events and taps up to its break, and from its UI fade-in to its end.
+    public void OpenBox()
+    {
+        Run("call GatyaEventTrigger.OnEndFadeIn", "call GatyaSubPanel.OnTapScreen", "call GatyaEventTrigger.OnOpenGatya");
+    }
+
+    public void CloseBox()
+    {
+        Run("call GatyaUIEventTrigger.OnEndFadeIn", "call GatyaSubPanel.OnTapScreen", "call GatyaUIEventTrigger.OnEndFadeOut");
+    }
+
+    public static bool On(string path) { return Find(path).activeSelf; }
+
+    public static T Get<T>(string path) { return Find(path).GetComponent<T>(); }
 
     public void Dispose()
     {

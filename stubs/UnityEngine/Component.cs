@@ -80,8 +80,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-
-        public void StopAllCoroutines() { coroutines.Clear(); }
     }
 
     public class YieldInstruction { }

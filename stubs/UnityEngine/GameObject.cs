@@ -103,11 +103,6 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            foreach (GameObject go in Hierarchy().ToArray()) go.SendMessage(methodName, value);
-        }
-
         public static GameObject FindWithTag(string tag)
         {
             return FindGameObjectsWithTag(tag).FirstOrDefault();

@@ -15,8 +15,6 @@ namespace UnityEngine
         readonly Task task;
         byte[] body = new byte[0];
 
-        public WWW(string url) : this(url, null, new Dictionary<string, string>()) { }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8650";
