@@ -30,12 +30,10 @@ namespace UnityEngine
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
         public float magnitude { get { return N.Length(); } }
         public float sqrMagnitude { get { return N.LengthSquared(); } }
-        public Vector3 normalized { get { return magnitude > 1e-5f ? this / magnitude : zero; } }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.N + b.N); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.N - b.N); }

@@ -218,8 +218,6 @@ namespace UnityEngine.Audio
             values[name] = value;
             return true;
         }
-
-        public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
     }
 }
 
