@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -89,10 +90,10 @@ public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 		PlayerParam retParam = new PlayerParam();
 		List<string> rawdata = grid[index];
 		retParam.name			= rawdata[0].Trim();
-		retParam.forwardPower	= float.Parse(rawdata[1]);
-		retParam.maxSpeed		= float.Parse(rawdata[2]);
-		retParam.tiltTorque		= float.Parse(rawdata[3]);
-		retParam.bikeWeight		= float.Parse(rawdata[4]);
+		retParam.forwardPower	= float.Parse(rawdata[1], CultureInfo.InvariantCulture);
+		retParam.maxSpeed		= float.Parse(rawdata[2], CultureInfo.InvariantCulture);
+		retParam.tiltTorque		= float.Parse(rawdata[3], CultureInfo.InvariantCulture);
+		retParam.bikeWeight		= float.Parse(rawdata[4], CultureInfo.InvariantCulture);
 		retParam.purchaseProductID = rawdata[5].Trim();
 
 		return retParam;
@@ -106,11 +107,11 @@ public class PlayerParamMgr : ManagerBase<PlayerParamMgr>
 		HumanParam retParam = new HumanParam();
 		List<string> rawdata = grid[index];
 		retParam.name 			= rawdata[0].Trim();
-		retParam.sidePower 		= float.Parse(rawdata[1]);
-		retParam.handGripForce 	= float.Parse(rawdata[2]);
-		retParam.handGripTorque = float.Parse(rawdata[3]);
-		retParam.stabilizerTorque = float.Parse(rawdata[4]);
-		retParam.playerWeight 	= float.Parse(rawdata[5]);
+		retParam.sidePower 		= float.Parse(rawdata[1], CultureInfo.InvariantCulture);
+		retParam.handGripForce 	= float.Parse(rawdata[2], CultureInfo.InvariantCulture);
+		retParam.handGripTorque = float.Parse(rawdata[3], CultureInfo.InvariantCulture);
+		retParam.stabilizerTorque = float.Parse(rawdata[4], CultureInfo.InvariantCulture);
+		retParam.playerWeight 	= float.Parse(rawdata[5], CultureInfo.InvariantCulture);
 		retParam.purchaseProductID = rawdata[6].Trim();
 
 		return retParam;
@@ -278,10 +279,10 @@ class LevelData
 
 	public int GetLevel(float num)
 	{
-		// The band index is truncated and clamped to 1..5, so both the lowest band and the minimum
-		// itself read as 1. For example, min 10 and max 20 give a step of 2. A value of 15 gives
-		// (15-10)/2 = 2.5, which truncates to 2. A value of 20 gives 5.
-		return Mathf.Clamp((int)((num - min) / levelStep),1,5);
+		// The band index is truncated, counted from 1 and clamped to 1..5, so the maximum reads as
+		// 5 with the top band. For example, min 10 and max 20 give a step of 2. A value of 15 gives
+		// (15-10)/2 = 2.5, which truncates to 2 and reads as 3. A value of 20 gives 5.
+		return Mathf.Clamp((int)((num - min) / levelStep) + 1,1,5);
 	}
 }
 

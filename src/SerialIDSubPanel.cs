@@ -137,7 +137,7 @@ public class SerialIDSubPanel : SubPanelBase
 
     void ShowDialog(string str, Action OKCallback = null)
     {
-        this.onPressOKButton += OKCallback;
+        this.onPressOKButton = OKCallback;
         this.Dialog.SetActive(true);
         this.DialogText.text = str;
     }

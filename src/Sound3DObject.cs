@@ -29,9 +29,9 @@ public class Sound3DObject : PooledClassBase
 
     private IEnumerator removeAtEnd(SoundEffect3DClip clip)
     {
-        // Waits the clip's length in seconds, then returns this object to the pool. Disabling the
-        // object first cancels the return.
-        yield return new WaitForSeconds(clip.audioClip.length);
+        // Waits the clip's playing time (its length over the pitch), then returns this object to
+        // the pool. Disabling the object first cancels the return.
+        yield return new WaitForSeconds(clip.audioClip.length / audioSource.pitch);
         SoundEffect3DMgr.Instance.Remove(this);
     }
 

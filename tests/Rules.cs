@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -113,18 +114,25 @@ public class Rules
         root.SetActive(false);
         PlayerParamMgr m = root.AddComponent<PlayerParamMgr>();
         Example.Scene.Set(m, "playerParamCSV", new TextAsset("name,power,max,tilt,weight,id\nA,0,10,1,90,\nB,2,10,2,90,\nC,5,10,3,90,\nD,8,10,4,90,\nE,10,10,5,90, bike05 \n"));
-        Example.Scene.Set(m, "humanParamCSV", new TextAsset("name,side,grip,gripT,stab,weight,id\nR,1,1,1,1,50,\nS,1,1,1,1,60,driver02\n"));
+        Example.Scene.Set(m, "humanParamCSV", new TextAsset("name,side,grip,gripT,stab,weight,id\nR,1.5,1,1,1,50,\nS,1,1,1,1,60,driver02\n"));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo commaDecimal = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        commaDecimal.NumberFormat.NumberDecimalSeparator = ",";
+        commaDecimal.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = commaDecimal;
         try
         {
             root.SetActive(true);
             Assert.Equal(5, m.GetPlayerParamCount());
             Assert.Equal("bike05", m.GetPlayerParam(4).purchaseProductID);
-            Assert.Equal(new[] { 1, 1, 2, 4, 5 }, Enumerable.Range(0, 5).Select(i => m.GetPlayerLevelInfo(i).SpeedLevel));
-            Assert.Equal(new[] { 1, 1, 2, 3, 5 }, Enumerable.Range(0, 5).Select(i => m.GetPlayerLevelInfo(i).HandlingLevel));
+            Assert.Equal(1.5f, m.GetHumanParam(0).sidePower);
+            Assert.Equal(new[] { 1, 2, 3, 5, 5 }, Enumerable.Range(0, 5).Select(i => m.GetPlayerLevelInfo(i).SpeedLevel));
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Enumerable.Range(0, 5).Select(i => m.GetPlayerLevelInfo(i).HandlingLevel));
             Assert.Equal(new[] { 1, 5 }, new[] { 0, 1 }.Select(i => m.GetHumanLevelInfo(i).SpeedLevel));
         }
         finally
         {
+            CultureInfo.CurrentCulture = culture;
             Host.Reset();
         }
     }
