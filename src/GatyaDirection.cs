@@ -72,15 +72,12 @@ public class GatyaDirection : MonoBehaviour
 
     public void StartDirection(bool isGold)
     {
-        bool isTrue = true;
-
-        gameObject.SetActive(isTrue);
+        gameObject.SetActive(true);
         StartFadeIn();
 
         currentDirectionIsGold = isGold;
         normalBox.SetActive(!isGold);
-        // Equals isGold, so exactly one of the two boxes is shown.
-        goldBox.SetActive(isGold == isTrue);
+        goldBox.SetActive(isGold);
 
         if (isGold)
         {

@@ -179,7 +179,7 @@ public class NKWWW
     {
         foreach (KeyValuePair<string, string> pair in form.headers)
         {
-            headers[pair.Key] = Convert.ToString(pair.Value);
+            headers[pair.Key] = pair.Value;
         }
     }
 }

@@ -235,7 +235,7 @@ public class ResultPanel : GUIPanel {
 		if( rate <= 0.8f ){
 			int num = 2;
 			for( int i = 0; i < num; i ++ ){
-				ResultLovePointAnimItem o = GameObject.Instantiate( this.lovePointPrefab ) as ResultLovePointAnimItem;
+				ResultLovePointAnimItem o = GameObject.Instantiate( this.lovePointPrefab );
 				RectTransform rectTr = o.GetComponent<RectTransform>();
 				rectTr.SetParent( this.lovePointAnimParent );
 				o.transform.localPosition = Vector3.zero;
