@@ -24,7 +24,7 @@ public class OptionSubPanel : SubPanelBase
         {
             panel.OnOpenParentPanel();
         }
-        this.OpenSubPanel(0);
+        this.OpenSubPanel((int)OptionSubPanelEnum.Main);
     }
 
     public void OpenSubPanel(int index)

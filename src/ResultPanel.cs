@@ -33,7 +33,7 @@ public class ResultPanel : GUIPanel {
 	
 	[SerializeField]
 	SubPanelBase[] subPanels = null;
-	ResultSubPanelEnum latestOpenSubPanel = 0; //デフォルトはメイン
+	ResultSubPanelEnum latestOpenSubPanel = ResultSubPanelEnum.Main; //デフォルトはメイン
 
 	[SerializeField]
 	RawImage screenShotImage = null;
@@ -272,7 +272,7 @@ public class ResultPanel : GUIPanel {
 		foreach( SubPanelBase panel in this.subPanels ){
 			panel.OnOpenParentPanel();
 		}
-		this.OpenSubPanel(0);
+		this.OpenSubPanel((int)ResultSubPanelEnum.Main);
 	}
 	
 	public SubPanelBase GetSubPanel(ResultSubPanelEnum type){
@@ -388,9 +388,9 @@ public class ResultPanel : GUIPanel {
 		
 		// false marks the free gift kind of direction; the gatya button passes true.
 		SingletonMonoBehaviour<RewardMgr>.Instance.GetFreeGift();
-		((GatyaSubPanel)this.subPanels[1]).SetCurrentDirectionType( false );
-		this.CloseSubPanel(0);
-		this.OpenSubPanel(1);
+		((GatyaSubPanel)this.subPanels[(int)ResultSubPanelEnum.Gatya]).SetCurrentDirectionType( false );
+		this.CloseSubPanel((int)ResultSubPanelEnum.Main);
+		this.OpenSubPanel((int)ResultSubPanelEnum.Gatya);
 	}
 	
 	void initGatya(){
@@ -401,13 +401,13 @@ public class ResultPanel : GUIPanel {
 		int lovePoint = SingletonMonoBehaviour<ScoreMgr>.Instance.CurrentLovePoint;
 
 		// The gatya costs 1000 points; below that the text shows how many are missing.
-		bool isActive = lovePoint >= 1000;
+		bool isActive = lovePoint >= RewardMgr.GatyaCost;
 		this.gatyaButton.interactable = isActive;
 		
 		if( isActive ){
 			this.gatyaText.text = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(DSSLocalize.LocalizeKey.RESULT_SR_GIFT);
 		} else {
-			int remain = 1000 - lovePoint;
+			int remain = RewardMgr.GatyaCost - lovePoint;
 			string word = SingletonMonoBehaviour<LocalizeMgr>.Instance.GetWord(DSSLocalize.LocalizeKey.RESULT_SR_GIFT_REMAIN);
 			word = string.Format( word, remain );
 			this.gatyaText.text = word;
@@ -427,9 +427,9 @@ public class ResultPanel : GUIPanel {
 		this.SetGatyaButtonVisible();
 		this.SetLovePoint( SingletonMonoBehaviour<ScoreMgr>.Instance.CurrentLovePoint );
 
-		((GatyaSubPanel)this.subPanels[1]).SetCurrentDirectionType( true );
-		this.CloseSubPanel(0);
-		this.OpenSubPanel(1);
+		((GatyaSubPanel)this.subPanels[(int)ResultSubPanelEnum.Gatya]).SetCurrentDirectionType( true );
+		this.CloseSubPanel((int)ResultSubPanelEnum.Main);
+		this.OpenSubPanel((int)ResultSubPanelEnum.Gatya);
 	}
 	
 	
@@ -524,9 +524,9 @@ public class ResultPanel : GUIPanel {
 		// direction shows.
 		yield return new WaitForEndOfFrame();
 		if( this.isPauseResultDirection == false ){
-			if( ((ResultDirection)this.subPanels[4]).HasDirection() ){
+			if( ((ResultDirection)this.subPanels[(int)ResultSubPanelEnum.ResultDirection]).HasDirection() ){
 				this.OpenResultDirection();
-				((ResultDirection)this.subPanels[4]).DequeueDirection();
+				((ResultDirection)this.subPanels[(int)ResultSubPanelEnum.ResultDirection]).DequeueDirection();
 			}
 		}
 	}
@@ -537,12 +537,12 @@ public class ResultPanel : GUIPanel {
 
 	public void CloseResultDirection(){
 		this.CloseSubPanel((int)ResultSubPanelEnum.ResultDirection);
-		// Resets the current sub-panel to the main one, index zero.
-		this.latestOpenSubPanel = 0;
+		// Resets the current sub-panel to the main one.
+		this.latestOpenSubPanel = ResultSubPanelEnum.Main;
 	}
 
 	public void EnQueueResultDirection( List<ResultDirectionType> list ){
-		((ResultDirection)this.subPanels[4]).EnqueueDirection(list);
+		((ResultDirection)this.subPanels[(int)ResultSubPanelEnum.ResultDirection]).EnqueueDirection(list);
 	}
 
 	/// <summary>
@@ -559,7 +559,7 @@ public class ResultPanel : GUIPanel {
 		if( this.pauseRequestCount <= 0 ){
 			this.isPauseResultDirection = false;
 			
-			if( ((ResultDirection)this.subPanels[4]).HasDirection() ){
+			if( ((ResultDirection)this.subPanels[(int)ResultSubPanelEnum.ResultDirection]).HasDirection() ){
 				StartCoroutine(this.startResultDirection());
 			}
 
