@@ -16,7 +16,7 @@ public class RewardMgr : ManagerBase<RewardMgr>
 	/// <summary>
 	/// Chance, between 0 and 1, that the movie-gift button appears on the result screen.
 	/// </summary>
-	const float MoveGiftPercent = 0.4f;
+	const float MovieGiftPercent = 0.4f;
 	const int MovieGiftPoint = 200;
 
 	public const int GatyaCost = 1000;
@@ -132,7 +132,7 @@ public class RewardMgr : ManagerBase<RewardMgr>
 		{
 			// About 40% of result screens show the button, and only when a rewarded movie is
 			// available.
-			visible = UnityEngine.Random.Range(0.0f,1.0f) <= MoveGiftPercent;
+			visible = UnityEngine.Random.Range(0.0f,1.0f) <= MovieGiftPercent;
 		}
 		else
 		{

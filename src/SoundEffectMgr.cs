@@ -19,7 +19,7 @@ public class SoundEffectMgr : ManagerBase<SoundEffectMgr>
 
     private Dictionary<SEType, SoundEffectClip> soundDic;
 
-    private int NextAllowedSoundTime;
+    private int NextAllowedSoundFrame;
     private SoundEffectClip lastPleyedSound;
     
     private bool isMute;
@@ -72,7 +72,7 @@ public class SoundEffectMgr : ManagerBase<SoundEffectMgr>
             return;
         }
 
-        if(Time.frameCount >= this.NextAllowedSoundTime)
+        if(Time.frameCount >= this.NextAllowedSoundFrame)
         {
             plyAble = true;
         }
@@ -88,7 +88,7 @@ public class SoundEffectMgr : ManagerBase<SoundEffectMgr>
 
         if(plyAble)
         {
-            this.NextAllowedSoundTime = Time.frameCount + SoundIntervalFrame;
+            this.NextAllowedSoundFrame = Time.frameCount + SoundIntervalFrame;
             this.lastPleyedSound = newSound;
             this.mainAudio.PlayOneShot(newSound.audioClip);
         }
